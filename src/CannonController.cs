@@ -2,6 +2,20 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
+public enum CannonState {
+	Hidden,
+	Ready,
+	WithBall
+}
+
+public enum ShotType {
+	None,
+	Good,
+	Great,
+	Amazing,
+	Combo
+}
+
 /// <summary>
 /// Drives one cannon through its cycle: hidden, pops up to receive, holds the ball, turns to shoot,
 /// then pops up again for the next receive or turns back and hides. Receive and shoot instructions

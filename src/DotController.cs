@@ -13,6 +13,12 @@ public enum DotState {
     Obstructed
 }
 
+public enum DotType {
+    Normal,
+    MultipleHit,
+    Portal
+}
+
 /// <summary>
 /// One board dot. It owns its cannon and counts how many more connections it needs before it locks.
 /// </summary>

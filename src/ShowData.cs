@@ -12,7 +12,9 @@ public enum ShowDataChallengeType {
 	Time,
 	Ring,
 	OneLife,
-	Bobo		
+	Bobo,
+	Mini,
+	Standard = None
 }
 
 // Holds the data for a show of seasonID and showID
