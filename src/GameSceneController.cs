@@ -13,6 +13,7 @@ public class GameSceneController : MonoBehaviour {
 	private CircleTransitionController circleTransitionController;
 	private GameStatsController gameStatsController;
 	private GameOverScreenController gameOverScreenController;
+	private CannonBallController cannonBallController;
 	
 	private ShowData currentShowData;
 	
@@ -57,6 +58,7 @@ public class GameSceneController : MonoBehaviour {
 		circleTransitionController = FindObjectOfType(typeof(CircleTransitionController)) as CircleTransitionController;
 		gameStatsController = FindObjectOfType(typeof(GameStatsController)) as GameStatsController;
 		gameOverScreenController = FindObjectOfType(typeof(GameOverScreenController)) as GameOverScreenController;
+		cannonBallController = FindObjectOfType(typeof(CannonBallController)) as CannonBallController;
 	}
 	
 	void Start () {
@@ -84,8 +86,8 @@ public class GameSceneController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// After the tutorial comes the first act, otherwise the next act, and with no act left or
-	/// endShow the show ends.
+	/// After the tutorial comes the first act, otherwise the next act; with no act left or endShow
+	/// the show ends.
 	/// </summary>
 	private IEnumerator CompletePuzzle (bool endShow) {
 		if (!endShow) {
@@ -96,10 +98,8 @@ public class GameSceneController : MonoBehaviour {
 		yield return new WaitForSeconds(0.8f);
 		
 		ActData actData = null;
-		if (StaticGameInfo.curTutorialData != null) {
+		if (!endShow) {
 			StaticGameInfo.curTutorialData = null;
-			actData = actManager.GetNextAct();
-		} else if (!endShow) {
 			actData = actManager.GetNextAct();
 		}
 		
@@ -133,8 +133,11 @@ public class GameSceneController : MonoBehaviour {
 	// Only a completed show saves its score.
 	private void EndShow (bool showComplete) {
 		puzzleManager.RemovePuzzle();
+		cannonBallController.Stop();
 		
 		if (showComplete) {
+			// Saves go to the show as loaded now: a Reset during the show reloads the seasons.
+			currentShowData = gameDataManager.showDataManager.GetShowData((short)StaticGameInfo.seasonNumber, (short)StaticGameInfo.showNumber);
 			bool isHighScore;
 			currentShowData.SetNewScore(gameStatsController, out isHighScore);
 			gameDataManager.showDataManager.SyncWithGameCenter();
