@@ -195,7 +195,7 @@ public static class GameScene {
 		return go.AddComponent<CarnevalTextController>();
 	}
 
-	static T Find<T> () where T : UnityEngine.Object {
+	public static T Find<T> () where T : UnityEngine.Object {
 		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
 	}
 
@@ -226,7 +226,7 @@ public static class GameScene {
 		Step();
 	}
 
-	static int Spot (Vector3 position) {
+	public static int Spot (Vector3 position) {
 		return (int)Math.Round((5f - position.y) / 3.25f) * 9 + (int)Math.Round((position.x + 13f) / 3.25f);
 	}
 

@@ -6,13 +6,9 @@ using UnityEngine;
 public static class Program {
 	static string puzzle = string.Empty;
 
-	static T Find<T> () where T : UnityEngine.Object {
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
 	// Prints the board whenever a new puzzle is up.
 	static void PrintNewPuzzle () {
-		PuzzleManager puzzleManager = Find<PuzzleManager>();
+		PuzzleManager puzzleManager = GameScene.Find<PuzzleManager>();
 		string current = StaticGameInfo.IsTutorial + " " + puzzleManager.CurrentPuzzleNumber;
 		if (current != puzzle && puzzleManager.DotControllerArray.Count > 0) {
 			puzzle = current;
@@ -26,7 +22,7 @@ public static class Program {
 		int show = args.Length > 1 ? int.Parse(args[1]) : 1;
 		PlayerPrefs.FilePath = "game.prefs";
 		GameScene.Load(season, show);
-		ShowData showData = Find<ShowDataManager>().GetShowData((short)season, (short)show);
+		ShowData showData = GameScene.Find<ShowDataManager>().GetShowData((short)season, (short)show);
 		string challenge = showData.ChallengeType == ShowDataChallengeType.None ? "standard" : showData.ChallengeType.ToString().ToLower();
 		Console.WriteLine("Season " + season + ", show " + show + ": " + challenge + ", " + showData.NumActs + " acts, best score " + showData.Score + " (rank " + showData.GetRank(showData.Score) + ")");
 		GameScene.AfterFrame = PrintNewPuzzle;
@@ -46,16 +42,16 @@ public static class Program {
 				Console.Write(GameScene.Board());
 				break;
 			case "solution":
-				Find<PuzzleManager>().ShowSolution();
+				GameScene.Find<PuzzleManager>().ShowSolution();
 				break;
 			case "end":
-				Find<PuzzleManager>().EndPuzzle();
+				GameScene.Find<PuzzleManager>().EndPuzzle();
 				break;
 			case "reset":
-				Find<GameDataManager>().Reset();
+				GameScene.Find<GameDataManager>().Reset();
 				break;
 			case "unlock":
-				Find<GameDataManager>().CompleteAllShows();
+				GameScene.Find<GameDataManager>().CompleteAllShows();
 				break;
 			default:
 				Console.WriteLine("Commands: draw <spots>, wait <seconds>, look, solution, end, reset, unlock");

@@ -10,8 +10,8 @@ public class JobTests {
 	// Starts the show, spreads its acts anew and builds each act in turn, as the show's start does.
 	static IEnumerable<ActData> Acts (int season, int show) {
 		Play.Start(season, show);
-		ActManager acts = Play.Find<ActManager>();
-		acts.CreateActs(Play.Find<GameSceneController>().CurrentShowData);
+		ActManager acts = GameScene.Find<ActManager>();
+		acts.CreateActs(GameScene.Find<GameSceneController>().CurrentShowData);
 		for (ActData act; (act = acts.GetNextAct()) != null; ) {
 			Play.Puzzle.InitPuzzle(act);
 			Play.Puzzle.ActivatePuzzle();
@@ -22,11 +22,7 @@ public class JobTests {
 	static ShowData Load (int season, int show) {
 		GameScene.Load(season, show);
 		GameScene.Step();
-		return Play.Find<GameSceneController>().CurrentShowData;
-	}
-
-	static int Spot (Vector3 p) {
-		return (int)Math.Round((5f - p.y) / 3.25f) * 9 + (int)Math.Round((p.x + 13f) / 3.25f);
+		return GameScene.Find<GameSceneController>().CurrentShowData;
 	}
 
 	static int Flip (int id, int flip) {
@@ -45,7 +41,7 @@ public class JobTests {
 		PlayerPrefs.SetString("show_0_2", "1\t2200\t0\t");
 		PlayerPrefs.SetString("show_0_3", "1\t2200\t0\t");
 		Load(1, 2);
-		ShowDataManager showDataManager = Play.Find<GameDataManager>().showDataManager;
+		ShowDataManager showDataManager = GameScene.Find<GameDataManager>().showDataManager;
 		Assert.NotNull(showDataManager.GetSeasonData(3).GetShow(10));
 		Assert.Null(showDataManager.GetSeasonData(3).GetShow(11));
 		SeasonData season = showDataManager.GetSeasonData(1);
@@ -93,9 +89,9 @@ public class JobTests {
 			Assert.True(Play.RunUntil(Play.ShowOver));
 			Assert.Equal(total, OpenFeintController.lastScores["LEADERBOARD_ID_SEASON_1"]);
 		}
-		Play.Find<GameDataManager>().Reset();
+		GameScene.Find<GameDataManager>().Reset();
 		Load(1, 2);
-		GameDataManager data = Play.Find<GameDataManager>();
+		GameDataManager data = GameScene.Find<GameDataManager>();
 		Assert.Equal(0, data.showDataManager.GetSeasonData(1).NumSeasonComplete());
 		Assert.Equal(0, data.showDataManager.GetSeasonData(1).GetSeasonScore());
 		data.CompleteAllShows();
@@ -110,10 +106,10 @@ public class JobTests {
 	[Fact]
 	public void AShowIsSpreadOverItsActs () {
 		Play.Start(3, 11);
-		ActManager actManager = Play.Find<ActManager>();
+		ActManager actManager = GameScene.Find<ActManager>();
 		Assert.Equal(8, actManager.NumActs());
 		Assert.Equal(1, actManager.CurActNumber());
-		actManager.CreateActs(Play.Find<GameSceneController>().CurrentShowData);
+		actManager.CreateActs(GameScene.Find<GameSceneController>().CurrentShowData);
 		List<ActData> acts = new List<ActData>();
 		for (ActData a; (a = actManager.GetNextAct()) != null; ) acts.Add(a);
 		Assert.Equal(8, acts.Count);
@@ -134,8 +130,8 @@ public class JobTests {
 				string tag = act.NumDoubleCannons > 1 ? "tz" : act.NumDoubleCannons > 0 ? (act.HasPortalCannon ? "tx" : "td") : act.HasPortalCannon ? "tp" : "t";
 				int[] dots = Play.Solution();
 				ObstacleController[] obstacles = Play.Puzzle.ObstacleControllerArray.Cast<ObstacleController>().ToArray();
-				int[] board = obstacles.Select(o => Spot(o.transform.position)).ToArray();
-				string library = ((TextAsset)Resources.Load("solutions" + Math.Clamp((int)Play.Find<GameSceneController>().CurrentShowData.NumDots, 4, 6), typeof(TextAsset))).text;
+				int[] board = obstacles.Select(o => GameScene.Spot(o.transform.position)).ToArray();
+				string library = ((TextAsset)Resources.Load("solutions" + Math.Clamp((int)GameScene.Find<GameSceneController>().CurrentShowData.NumDots, 4, 6), typeof(TextAsset))).text;
 				int n = 0;
 				bool found = false;
 				foreach (string line in library.Split('\n')) {
@@ -165,7 +161,7 @@ public class JobTests {
 		int[] dots = Play.Solution();
 		List<int> free = Enumerable.Range(0, 45).ToList();
 		foreach (DotController d in built) {
-			Assert.Same(Play.Find<DotPoolController>().transform, d.transform.parent);
+			Assert.Same(GameScene.Find<DotPoolController>().transform, d.transform.parent);
 			Assert.Equal(PuzzlePositions.GetPuzzlePosition(d.dotID), d.transform.position);
 			Assert.Equal(d.GetDotType() == DotType.MultipleHit ? 2 : 1, dots.Count(x => x == d.dotID));
 			free.Remove(d.dotID);
@@ -175,15 +171,15 @@ public class JobTests {
 		Assert.Contains(built.Cast<DotController>(), d => d.GetDotType() == DotType.MultipleHit);
 		foreach (ObstacleController o in Play.Puzzle.ObstacleControllerArray) {
 			Assert.Equal(6f, o.transform.position.z);
-			free.Remove(Spot(o.transform.position));
+			free.Remove(GameScene.Spot(o.transform.position));
 		}
 		Assert.Equal(free, Play.Puzzle.VacantPositionsArray.Cast<short>().Select(x => (int)x));
 		Play.Start(1, 5);
-		Assert.Equal(Play.Find<GameSceneController>().CurrentShowData.RingPuzzles[0], string.Join(",", Play.Solution()));
+		Assert.Equal(GameScene.Find<GameSceneController>().CurrentShowData.RingPuzzles[0], string.Join(",", Play.Solution()));
 		Assert.Empty(Play.Puzzle.ObstacleControllerArray);
 		Play.Start(1, 1);
 		Assert.True(StaticGameInfo.IsTutorial);
-		string tutorial = ((TextAsset)Resources.Load(Play.Find<GameSceneController>().CurrentShowData.TutorialName, typeof(TextAsset))).text;
+		string tutorial = ((TextAsset)Resources.Load(GameScene.Find<GameSceneController>().CurrentShowData.TutorialName, typeof(TextAsset))).text;
 		Assert.Equal(tutorial.Split('\t')[0], string.Join(",", Play.Solution()));
 	}
 
@@ -194,8 +190,8 @@ public class JobTests {
 		int[] sol = Play.Solution();
 		int k = Array.FindIndex(sol, d => sol.Count(x => x == d) > 1);
 		ArrayList order = Play.Puzzle.DotConnectionOrder;
-		LineManager lines = Play.Find<LineManager>();
-		Transform sign = Play.Find<StopPopupSignController>().transform;
+		LineManager lines = GameScene.Find<LineManager>();
+		Transform sign = GameScene.Find<StopPopupSignController>().transform;
 		GameScene.Draw(sol[2], sol[1]);
 		Assert.Single(order);
 		Assert.Empty(Shown(lines));
@@ -216,7 +212,7 @@ public class JobTests {
 		Assert.NotEqual(joined.transform.position + new Vector3(0f, 2f, -2f), sign.position);
 		Play.Start(1, 5);
 		Play.Solve();
-		PackedSprite[] rings = Play.Find<RingOfFireManager>().GetComponentsInChildren<PackedSprite>();
+		PackedSprite[] rings = GameScene.Find<RingOfFireManager>().GetComponentsInChildren<PackedSprite>();
 		Assert.Single(rings);
 		Assert.True(Vector3.Distance(new Vector3(1.0833f, 1.75f, 1.75f), rings[0].transform.position) < 0.01f);
 	}
@@ -229,7 +225,7 @@ public class JobTests {
 		for (int i = 1; i < dots.Count; i++) {
 			DotController a = (DotController)dots[i - 1], b = (DotController)dots[i];
 			if (a.GetDotType() == DotType.Portal && b.GetDotType() == DotType.Portal) {
-				Assert.True(Play.Find<PortalShootLineController>().GetComponent<LineRenderer>().enabled);
+				Assert.True(GameScene.Find<PortalShootLineController>().GetComponent<LineRenderer>().enabled);
 				Assert.False(b.IsActive);
 				GameScene.Wait(0.5f);
 				Assert.True(b.IsActive);
@@ -239,7 +235,7 @@ public class JobTests {
 			Assert.Equal(a.GetDotType() == DotType.MultipleHit && dots.IndexOf(a) == i - 1 ? DotState.Open : DotState.Locked, a.dotState);
 		}
 		Assert.True(((DotController)dots[dots.Count - 1]).IsEndDot);
-		Assert.False(Play.Find<LineManager>().IsActive);
+		Assert.False(GameScene.Find<LineManager>().IsActive);
 		Play.Start(3, 4);
 		GameScene.Draw(13, 28, 32, 10, 39);
 		DotController last = (DotController)Play.Puzzle.DotConnectionOrder[4];

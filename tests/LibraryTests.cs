@@ -22,7 +22,7 @@ public class LibraryTests {
 			}
 		}
 		for (short s = 1; s <= 3; s++) {
-			SeasonData season = Play.Find<GameDataManager>().showDataManager.GetSeasonData(s);
+			SeasonData season = GameScene.Find<GameDataManager>().showDataManager.GetSeasonData(s);
 			for (short i = 0; season.GetShow(i) != null; i++) {
 				foreach (string ring in season.GetShow(i).RingPuzzles) {
 					if (ring != string.Empty) puzzles.Add(new short[][] { RuleTests.Ids(ring), new short[0] });

@@ -8,16 +8,12 @@ using Xunit;
 
 // Starts a show in the scene the example lays out, and plays it with the pointer as a player would.
 static class Play {
-	public static T Find<T> () where T : UnityEngine.Object {
-		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
-	}
-
 	public static PuzzleManager Puzzle {
-		get { return Find<PuzzleManager>(); }
+		get { return GameScene.Find<PuzzleManager>(); }
 	}
 
 	public static GameStatsController Stats {
-		get { return Find<GameStatsController>(); }
+		get { return GameScene.Find<GameStatsController>(); }
 	}
 
 	// A fresh scene with no saves; its first frame starts the show.

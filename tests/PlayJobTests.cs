@@ -7,7 +7,7 @@ using Xunit;
 // One short test a job (GAPS §6, jobs 9 to 15), played through the scene as the example lays it out.
 public class PlayJobTests {
 	static LineManager Lines {
-		get { return Play.Find<LineManager>(); }
+		get { return GameScene.Find<LineManager>(); }
 	}
 
 	static T[] All<T> () where T : UnityEngine.Object {
@@ -92,8 +92,8 @@ public class PlayJobTests {
 	public void CannonsFireThePerformerAlongThePathAndRateTheAct () {
 		Play.Start(1, 2);
 		int[] path = Play.Solution();
-		CupcakeController cake = Play.Find<CupcakeController>();
-		List<Vector3> track = Track(Play.Find<CannonBallController>().transform, () => {
+		CupcakeController cake = GameScene.Find<CupcakeController>();
+		List<Vector3> track = Track(GameScene.Find<CannonBallController>().transform, () => {
 			Play.Solve();
 			Assert.True(Play.RunUntil(() => cake.CharlieCake.renderer.enabled, 10f));
 		});
@@ -129,7 +129,7 @@ public class PlayJobTests {
 		Assert.Equal(0, Play.Stats.PuzzleMistakes);
 		Assert.True(Play.RunUntil(() => Play.Stats.PuzzleMistakes == 1, 1f));
 		Assert.False(second.gameObject.activeSelf);
-		Assert.Equal("TimesUp", Play.Find<PopupMessageController>().GetComponent<PackedSprite>().CurAnim);
+		Assert.Equal("TimesUp", GameScene.Find<PopupMessageController>().GetComponent<PackedSprite>().CurAnim);
 		Act(1);
 		GameScene.Draw(path[0], path[1]);
 		Assert.True(Play.RunUntil(() => second.cannonState == CannonState.WithBall, 5f));
@@ -158,7 +158,7 @@ public class PlayJobTests {
 		}
 		Assert.True(Play.RunUntil(Play.ShowOver, 10f));
 		int score = Play.Stats.GetTotalScore();
-		ShowData show = Play.Find<ShowDataManager>().GetShowData(1, 2);
+		ShowData show = GameScene.Find<ShowDataManager>().GetShowData(1, 2);
 		Assert.Equal(score, show.Score);
 		Assert.Equal("Show complete: score " + score + ", rank " + show.GetRank(score), GameScene.GameOverText());
 
@@ -168,7 +168,7 @@ public class PlayJobTests {
 		Assert.True(Play.RunUntil(Play.ShowOver, 15f));
 		Assert.Equal(1, Play.Puzzle.CurrentPuzzleNumber);
 		Assert.Equal("Show not complete: score 100, rank None", GameScene.GameOverText());
-		Assert.Equal(0, Play.Find<ShowDataManager>().GetShowData(2, 3).Score);
+		Assert.Equal(0, GameScene.Find<ShowDataManager>().GetShowData(2, 3).Score);
 
 		for (int k = 0; k < 12; k++) {
 			Play.Start(1, 2);
@@ -179,7 +179,7 @@ public class PlayJobTests {
 			Assert.True(Play.RunUntil(Play.ShowOver, 5f));
 			GameScene.Wait(6f);
 			Assert.StartsWith("Show complete: score 100,", GameScene.GameOverText());
-			Assert.Equal(100, Play.Find<ShowDataManager>().GetShowData(1, 2).Score);
+			Assert.Equal(100, GameScene.Find<ShowDataManager>().GetShowData(1, 2).Score);
 		}
 	}
 
@@ -193,7 +193,7 @@ public class PlayJobTests {
 		for (int i = 1; i < path.Length; i++) {
 			Assert.Contains(All<ShootLineController>(), l => l.StartPoint == At(path[i - 1]) && l.EndPoint == At(path[i]));
 		}
-		CurtainManager curtain = Play.Find<CurtainManager>();
+		CurtainManager curtain = GameScene.Find<CurtainManager>();
 		Assert.True(Play.RunUntil(() => curtain.transform.localPosition == curtain.closedPosition, 1f));
 		Assert.Equal("Show not complete: score 0, rank None", GameScene.GameOverText());
 	}
@@ -202,8 +202,8 @@ public class PlayJobTests {
 	[Fact]
 	public void BoboPunchesAnimalsCollectsStarsAndLettersAndMeetsTheBomb () {
 		Play.Start(3, 7);
-		BombManager bomb = Play.Find<BombManager>();
-		CupcakeController cake = Play.Find<CupcakeController>();
+		BombManager bomb = GameScene.Find<BombManager>();
+		CupcakeController cake = GameScene.Find<CupcakeController>();
 		int gone = LayerMask.NameToLayer("Ignore Raycast");
 		for (int act = 1; act <= 8; act++) {
 			Act(act);
@@ -239,7 +239,7 @@ public class PlayJobTests {
 		Assert.True(StaticGameInfo.IsTutorial);
 		int[] path = Play.Solution();
 		Assert.Equal(Array.ConvertAll(StaticGameInfo.curTutorialData.Puzzle, s => (int)s), path);
-		TutorialHandController hand = Play.Find<TutorialHandController>();
+		TutorialHandController hand = GameScene.Find<TutorialHandController>();
 		List<Vector3> track = Track(hand.transform, () => GameScene.Wait(3f));
 		Assert.True(hand.renderer.enabled);
 		Assert.True(Passes(track, Array.ConvertAll(path, At), 0.01f));
@@ -254,7 +254,7 @@ public class PlayJobTests {
 	[Fact]
 	public void DeadEndSignCircleTransitionAndCakeSplat () {
 		Play.Start(3, 1);
-		CircleTransitionController circle = Play.Find<CircleTransitionController>();
+		CircleTransitionController circle = GameScene.Find<CircleTransitionController>();
 		GameScene.Wait(1f);
 		Vector3 parked = circle.transform.position;
 		List<int> line = null;
@@ -266,7 +266,7 @@ public class PlayJobTests {
 			line = DeadEnd(dots.GetRange(0, 1), dots.GetRange(1, dots.Count - 1));
 			if (line == null) Play.Solve();
 		}
-		DeadEndSignController sign = Play.Find<DeadEndSignController>();
+		DeadEndSignController sign = GameScene.Find<DeadEndSignController>();
 		PackedSprite signSprite = sign.GetComponent<PackedSprite>();
 		GameScene.Draw(line.ToArray());
 		Assert.True(Play.RunUntil(() => Play.Stats.PuzzleMistakes == 1, 5f));
@@ -278,7 +278,7 @@ public class PlayJobTests {
 		Assert.False(sign.renderer.enabled);
 		Assert.Equal("none", signSprite.CurAnim);
 		int[] path = Play.Solution();
-		PackedSprite splat = Play.Find<CupcakeController>().splatController.splatSprites[0];
+		PackedSprite splat = GameScene.Find<CupcakeController>().splatController.splatSprites[0];
 		Play.Solve();
 		Assert.True(Play.RunUntil(() => splat.renderer.enabled, 5f));
 		Assert.Equal("blue", splat.CurAnim);
@@ -292,9 +292,9 @@ public class PlayJobTests {
 	[Fact]
 	public void AnimalsBlinkGridShowsAndTheRedBeardTapWins () {
 		Play.Start(3, 11);
-		Assert.Equal(12, Play.Find<DebugPuzzleGridManager>().GetComponentsInChildren<LineRenderer>().Length);
+		Assert.Equal(12, GameScene.Find<DebugPuzzleGridManager>().GetComponentsInChildren<LineRenderer>().Length);
 		PackedSprite head = ((ObstacleController)Play.Puzzle.ObstacleControllerArray[0]).GetComponentInChildren<AnimalController>().headSprite;
-		CupcakeController cake = Play.Find<CupcakeController>();
+		CupcakeController cake = GameScene.Find<CupcakeController>();
 		float low = 0f, high = 0f;
 		string anims = ",";
 		Watch(() => {

@@ -17,8 +17,8 @@ public class RuleTests {
 		CannonController start;
 		ArrayList vacant;
 		puzzle.RemovePuzzle();
-		Play.Find<PuzzleBuilder>().CreatePuzzle(dots, obstacles, puzzle.gameObject, puzzle.DotControllerArray, puzzle.ObstacleControllerArray, out start, out vacant);
-		Play.Find<LineManager>().IsActive = true;
+		GameScene.Find<PuzzleBuilder>().CreatePuzzle(dots, obstacles, puzzle.gameObject, puzzle.DotControllerArray, puzzle.ObstacleControllerArray, out start, out vacant);
+		GameScene.Find<LineManager>().IsActive = true;
 		Play.Stats.ResetPuzzleTimer();
 	}
 
@@ -124,11 +124,11 @@ public class RuleTests {
 	public void LibraryPicksFromTheBand (int season, int show, int difficulty, int obstacles, int doubles, bool portal, string tag, int first) {
 		Play.Start(season, show);
 		bool bobo = StaticGameInfo.challengeType == ShowDataChallengeType.Bobo;
-		string file = ((TextAsset)Resources.Load("solutions" + Mathf.Clamp(Play.Find<GameSceneController>().CurrentShowData.NumDots, 4, 6), typeof(TextAsset))).text;
+		string file = ((TextAsset)Resources.Load("solutions" + Mathf.Clamp(GameScene.Find<GameSceneController>().CurrentShowData.NumDots, 4, 6), typeof(TextAsset))).text;
 		ActData act = new ActData((short)difficulty, 5, (short)obstacles, (short)doubles, portal, false, false, string.Empty, null);
 		for (int n = 0; n < 20; n++) {
 			short[] dots, obs;
-			Play.Find<PuzzleLibrary>().GetSolution(act, out dots, out obs);
+			GameScene.Find<PuzzleLibrary>().GetSolution(act, out dots, out obs);
 			int place = 0, found = 0;
 			foreach (string line in file.Split('\n')) {
 				string[] f = line.Trim().Split(' ');
@@ -159,7 +159,7 @@ public class RuleTests {
 	public void DeadEndScoresNothing (string dots, string obstacles, bool bomb, string stroke, int deadEnd, int score) {
 		Play.Start(1, 2);
 		Board(dots, obstacles);
-		if (bomb) Play.Find<BombManager>().SetBomb(PuzzlePositions.GetPuzzlePosition(44));
+		if (bomb) GameScene.Find<BombManager>().SetBomb(PuzzlePositions.GetPuzzlePosition(44));
 		GameScene.Draw(Spots(stroke));
 		GameScene.Wait(0.5f);
 		foreach (DotController d in Play.Puzzle.DotControllerArray) Assert.Equal(d.dotID == deadEnd, d.IsDeadEnd);
@@ -176,7 +176,7 @@ public class RuleTests {
 		Board(dots, obstacles);
 		GameScene.Draw(Spots(stroke));
 		Assert.Equal(connections, Play.Puzzle.DotConnectionOrder.Count);
-		Vector3 sign = Play.Find<StopPopupSignController>().transform.position;
+		Vector3 sign = GameScene.Find<StopPopupSignController>().transform.position;
 		Assert.True(Vector3.Distance(PuzzlePositions.GetPuzzlePosition((short)target) + new Vector3(0f, 2f, -2f), sign) < 0.01f);
 	}
 
@@ -192,7 +192,7 @@ public class RuleTests {
 		Board("0,20,2,18", "");
 		GameScene.Draw(0, 20, 2, 18);
 		Assert.Equal(4, Play.Puzzle.DotConnectionOrder.Count);
-		Transform manager = Play.Find<RingOfFireManager>().transform;
+		Transform manager = GameScene.Find<RingOfFireManager>().transform;
 		List<Vector3> rings = new List<Vector3>();
 		foreach (PackedSprite p in UnityEngine.Object.FindObjectsOfType(typeof(PackedSprite))) {
 			if (p.transform.parent == manager) rings.Add(p.transform.position);
@@ -271,7 +271,7 @@ public class RuleTests {
 		Play.Start(1, 2);
 		EncryptedPlayerPrefs.SetString("show_0_0", "1\t70000\t0\t");
 		EncryptedPlayerPrefs.SetString("show_0_1", "1\t70001\t1\t");
-		ShowDataManager data = Play.Find<GameDataManager>().showDataManager;
+		ShowDataManager data = GameScene.Find<GameDataManager>().showDataManager;
 		data.LoadSeasons();
 		Assert.Equal(70000, data.GetShowData(1, 1).Score);
 		Assert.Equal(0, data.GetShowData(1, 2).Score);
@@ -282,7 +282,7 @@ public class RuleTests {
 	[Fact]
 	public void LeaderboardPerSeason () {
 		Play.Start(1, 2);
-		ShowDataManager data = Play.Find<GameDataManager>().showDataManager;
+		ShowDataManager data = GameScene.Find<GameDataManager>().showDataManager;
 		for (short s = 1; s <= 3; s++) Assert.Equal("LEADERBOARD_ID_SEASON_" + s, data.GetSeasonData(s).GetOpenFeintID());
 		Assert.Equal(string.Empty, new SeasonData("season1", 3).GetOpenFeintID());
 	}
@@ -292,7 +292,7 @@ public class RuleTests {
 	[Fact]
 	public void SaveKeepsTheBest () {
 		Play.Start(1, 2);
-		ShowDataManager data = Play.Find<GameDataManager>().showDataManager;
+		ShowDataManager data = GameScene.Find<GameDataManager>().showDataManager;
 		ShowData show = data.GetShowData(1, 3);
 		GameStatsController stats = Play.Stats;
 		bool high;
