@@ -232,7 +232,7 @@ public static class GameScene {
 
 	/// <summary>
 	/// The board, spot by spot: S start, o dot, D double dot, P portal, # obstacle, A animal to punch,
-	/// x animal knocked away, B bomb, a letter of CHARLIE, . empty.
+	/// x animal knocked away, B bomb, a letter of CHARLIE in lower case, . empty.
 	/// </summary>
 	public static string Board () {
 		PuzzleManager puzzleManager = Find<PuzzleManager>();
@@ -245,7 +245,7 @@ public static class GameScene {
 			cells[d.dotID] = d.IsStartDot ? "S" : d.GetDotType() == DotType.Portal ? "P" : d.GetDotType() == DotType.MultipleHit ? "D" : "o";
 		}
 		foreach (CharlieLetterController l in UnityEngine.Object.FindObjectsOfType(typeof(CharlieLetterController))) {
-			cells[Spot(l.transform.position)] = l.GetComponent<TextMesh>().text.ToUpper();
+			cells[Spot(l.transform.position)] = l.GetComponent<TextMesh>().text;
 		}
 		BombController bomb = Find<BombController>();
 		if (bomb) cells[Spot(bomb.transform.position)] = "B";
@@ -262,6 +262,20 @@ public static class GameScene {
 		GameStatsController stats = Find<GameStatsController>();
 		string act = StaticGameInfo.IsTutorial ? "tutorial" : "act " + puzzleManager.CurrentPuzzleNumber + "/" + puzzleManager.NumberOfPuzzles;
 		return act + "  score " + stats.GetTotalScore() + "  mistakes " + stats.PuzzleMistakes;
+	}
+
+	/// <summary>
+	/// The stop sign over a refused dot, the dead-end sign on a cannon and the Times up message,
+	/// each with its spot while it shows, else null. Hidden, the stop sign waits right of the board.
+	/// </summary>
+	public static string[] Signs () {
+		Transform stop = Find<StopPopupSignController>().transform, deadEnd = Find<DeadEndSignController>().transform;
+		PopupMessageController message = Find<PopupMessageController>();
+		return new string[] {
+			stop.position.x < 30f ? "Stop sign at spot " + Spot(stop.position - new Vector3(0f, 2f, 0f)) : null,
+			deadEnd.renderer.enabled && deadEnd.parent != null ? "Dead end at spot " + Spot(deadEnd.parent.position) : null,
+			message.renderer.enabled ? "Times up at spot " + Spot(message.transform.position) : null
+		};
 	}
 
 	/// <summary>

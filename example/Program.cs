@@ -5,15 +5,26 @@ using UnityEngine;
 
 public static class Program {
 	static string puzzle = string.Empty;
+	static string[] signs = new string[3];
 
-	// Prints the board whenever a new puzzle is up.
-	static void PrintNewPuzzle () {
+	// Prints the board whenever a new puzzle is up, each sign as it appears, and the game-over
+	// screen as it shows, which ends the run.
+	static void PrintChanges () {
 		PuzzleManager puzzleManager = GameScene.Find<PuzzleManager>();
 		string current = StaticGameInfo.IsTutorial + " " + puzzleManager.CurrentPuzzleNumber;
 		if (current != puzzle && puzzleManager.DotControllerArray.Count > 0) {
 			puzzle = current;
 			Console.WriteLine("New puzzle, " + GameScene.Status());
 			Console.Write(GameScene.Board());
+		}
+		string[] now = GameScene.Signs();
+		for (int i = 0; i < now.Length; i++) {
+			if (now[i] != signs[i] && now[i] != null) Console.WriteLine(now[i]);
+		}
+		signs = now;
+		if (GameScene.GameOverText() != string.Empty) {
+			Console.WriteLine(GameScene.GameOverText());
+			Environment.Exit(0);
 		}
 	}
 
@@ -23,9 +34,13 @@ public static class Program {
 		PlayerPrefs.FilePath = "game.prefs";
 		GameScene.Load(season, show);
 		ShowData showData = GameScene.Find<ShowDataManager>().GetShowData((short)season, (short)show);
+		if (showData == null) {
+			Console.WriteLine("Usage: dotnet run --project example -- <season> <show>");
+			Environment.Exit(1);
+		}
 		string challenge = showData.ChallengeType == ShowDataChallengeType.None ? "standard" : showData.ChallengeType.ToString().ToLower();
 		Console.WriteLine("Season " + season + ", show " + show + ": " + challenge + ", " + showData.NumActs + " acts, best score " + showData.Score + " (rank " + showData.GetRank(showData.Score) + ")");
-		GameScene.AfterFrame = PrintNewPuzzle;
+		GameScene.AfterFrame = PrintChanges;
 		GameScene.Step();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
@@ -59,8 +74,7 @@ public static class Program {
 			}
 			Console.WriteLine(GameScene.Status());
 		}
-		for (int i = 0; i < 1800 && GameScene.GameOverText() == string.Empty; i++) GameScene.Step();
-		GameScene.Wait(1f);
-		Console.WriteLine(GameScene.GameOverText() == string.Empty ? "The show is not over." : GameScene.GameOverText());
+		GameScene.Step(1800);
+		Console.WriteLine("The show is not over.");
 	}
 }

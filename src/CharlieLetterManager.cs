@@ -53,7 +53,10 @@ public class CharlieLetterManager : MonoBehaviour {
 	
 	public void CollectLetter(CharlieLetterController letterController) {
 		letterController.gameObject.SetActiveRecursively(false);
-		collectedLetters += letterController.GetComponent<TextMesh>().text;
+		// Only the letters handed out over the show's acts count, not a tutorial's.
+		if (!StaticGameInfo.IsTutorial) {
+			collectedLetters += letterController.GetComponent<TextMesh>().text;
+		}
 		soundManager.PlayDing();
 	}
 	

@@ -15,12 +15,13 @@ public class GameOverScreenController : MonoBehaviour {
 	private GameSceneController gameSceneController;
 
 	/// <summary>
-	/// showComplete is false when the solution was shown or a one-life show failed.
+	/// showComplete is false when the solution was shown or a one-life show failed. isHighScore: a
+	/// completed show's best score was just beaten.
 	/// </summary>
-	public void ShowGameOverScreen(bool showComplete) {
+	public void ShowGameOverScreen(bool showComplete, bool isHighScore = false) {
 		int score = gameStatsController.GetTotalScore();
 		
-		titleText.SetText(showComplete ? "Show complete" : "Show not complete");
+		titleText.SetText(isHighScore ? "New high score" : showComplete ? "Show complete" : "Show not complete");
 		scoreText.SetText(score.ToString());
 		rankText.SetText(gameSceneController.CurrentShowData.GetRank(score).ToString());
 		

@@ -51,6 +51,14 @@ public class GameSceneController : MonoBehaviour {
 		StartCoroutine(RetryPuzzle());
 	}
 	
+	/// <summary>
+	/// The solution is shown: no retry, next act or end of show follows a report from now on.
+	/// </summary>
+	public void StopShow () {
+		isPuzzlePending = true;
+		StopAllCoroutines();
+	}
+	
 	void Awake () {
 		gameDataManager = FindObjectOfType(typeof(GameDataManager)) as GameDataManager;
 		actManager = FindObjectOfType(typeof(ActManager)) as ActManager;
@@ -135,14 +143,14 @@ public class GameSceneController : MonoBehaviour {
 		puzzleManager.RemovePuzzle();
 		cannonBallController.Stop();
 		
+		bool isHighScore = false;
 		if (showComplete) {
 			// Saves go to the show as loaded now: a Reset during the show reloads the seasons.
 			currentShowData = gameDataManager.showDataManager.GetShowData((short)StaticGameInfo.seasonNumber, (short)StaticGameInfo.showNumber);
-			bool isHighScore;
 			currentShowData.SetNewScore(gameStatsController, out isHighScore);
 			gameDataManager.showDataManager.SyncWithGameCenter();
 		}
 		
-		gameOverScreenController.ShowGameOverScreen(showComplete);
+		gameOverScreenController.ShowGameOverScreen(showComplete, isHighScore);
 	}
 }

@@ -254,6 +254,10 @@ public class PuzzleManager : MonoBehaviour
 	{
 		AchievementManager achievementManager = FindObjectOfType(typeof(AchievementManager)) as AchievementManager;
 		achievementManager.Increment(AchievementType.ShowSolutions);
+		// The show is over from here, and the solution is drawn on the puzzle as it was before any line.
+		gameSceneController.StopShow();
+		ResetPuzzle();
+		lineManager.IsActive = false;
 		StartCoroutine(DrawSolution());
 	}
 	

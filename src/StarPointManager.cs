@@ -43,7 +43,10 @@ public class StarPointManager : MonoBehaviour {
 	
 	public void CollectStar(StarPointController star) {
 		star.gameObject.SetActiveRecursively(false);
-		gameStatsController.AddStars(starPoints);
+		// Tutorials score nothing.
+		if (!StaticGameInfo.IsTutorial) {
+			gameStatsController.AddStars(starPoints);
+		}
 		soundManager.PlayDing();
 	}
 	

@@ -142,11 +142,25 @@ public class PlayJobTests {
 		Assert.Equal(1, Play.Stats.PuzzleMistakes);
 	}
 
-	// Job 11: a mistake brings the same puzzle back, each solved act brings the next, the last ends the show with the score saved and shown; a OneLife show ends unsaved on its first mistake; EndPuzzle ends the show at any moment of the performer's first shot.
+	// Job 11: EndPuzzle ends the show at any moment of the performer's first shot; a mistake brings the same puzzle back, each solved act brings the next, the last ends the show with the score saved and shown, a new best told as such; a OneLife show ends unsaved on its first mistake.
 	[Fact]
 	public void ShowRunsActByActToTheGameOverScreen () {
-		Play.Start(1, 2);
-		int[] first = Play.Solution();
+		int[] first;
+		for (int k = 0; k < 12; k++) {
+			Play.Start(1, 2);
+			first = Play.Solution();
+			GameScene.Draw(first[0], first[1]);
+			GameScene.Step(k);
+			Play.Puzzle.EndPuzzle();
+			Assert.True(Play.RunUntil(Play.ShowOver, 5f));
+			GameScene.Wait(6f);
+			Assert.StartsWith("Show complete: score 100,", GameScene.GameOverText());
+			Assert.Equal(100, GameScene.Find<ShowDataManager>().GetShowData(1, 2).Score);
+		}
+
+		GameScene.Load(1, 2);
+		GameScene.Step();
+		first = Play.Solution();
 		Assert.True(Play.RunUntil(() => Play.Stats.PuzzleMistakes == 1, 10f));
 		Act(1);
 		GameScene.Wait(1f);
@@ -160,7 +174,12 @@ public class PlayJobTests {
 		int score = Play.Stats.GetTotalScore();
 		ShowData show = GameScene.Find<ShowDataManager>().GetShowData(1, 2);
 		Assert.Equal(score, show.Score);
-		Assert.Equal("Show complete: score " + score + ", rank " + show.GetRank(score), GameScene.GameOverText());
+		Assert.Equal("New high score: score " + score + ", rank " + show.GetRank(score), GameScene.GameOverText());
+		GameScene.Load(1, 2);
+		GameScene.Step();
+		Play.Puzzle.EndPuzzle();
+		Assert.True(Play.RunUntil(Play.ShowOver, 5f));
+		Assert.StartsWith("Show complete: score 0,", GameScene.GameOverText());
 
 		Play.Start(2, 3);
 		first = Play.Solution();
@@ -169,33 +188,32 @@ public class PlayJobTests {
 		Assert.Equal(1, Play.Puzzle.CurrentPuzzleNumber);
 		Assert.Equal("Show not complete: score 100, rank None", GameScene.GameOverText());
 		Assert.Equal(0, GameScene.Find<ShowDataManager>().GetShowData(2, 3).Score);
-
-		for (int k = 0; k < 12; k++) {
-			Play.Start(1, 2);
-			first = Play.Solution();
-			GameScene.Draw(first[0], first[1]);
-			GameScene.Step(k);
-			Play.Puzzle.EndPuzzle();
-			Assert.True(Play.RunUntil(Play.ShowOver, 5f));
-			GameScene.Wait(6f);
-			Assert.StartsWith("Show complete: score 100,", GameScene.GameOverText());
-			Assert.Equal(100, GameScene.Find<ShowDataManager>().GetShowData(1, 2).Score);
-		}
 	}
 
-	// Job 12: the solution button draws the solution's lines, closes the curtain and shows the game-over screen; the show is over.
+	// Job 12: the solution button ends the show, even with a retry pending: the solution's lines are drawn on a board cleared of the player's (however many), the curtain closes and the game-over screen shows; no fuse, mistake, retry or act follows.
 	[Fact]
 	public void ShowSolutionDrawsTheLinesAndEndsTheShow () {
-		Play.Start(1, 2);
+		Play.Start(3, 5);
+		int act = 1;
+		for (Act(act); Play.Puzzle.DotControllerArray.Count < 8; Act(++act)) Play.Solve();
 		int[] path = Play.Solution();
+		int score = Play.Stats.GetTotalScore();
+		GameScene.Draw(path[..^1]);
+		Assert.True(Play.RunUntil(() => Play.Stats.PuzzleMistakes == 1, 15f));
 		Play.Puzzle.ShowSolution();
 		Assert.True(Play.RunUntil(Play.ShowOver, 10f));
-		for (int i = 1; i < path.Length; i++) {
-			Assert.Contains(All<ShootLineController>(), l => l.StartPoint == At(path[i - 1]) && l.EndPoint == At(path[i]));
-		}
 		CurtainManager curtain = GameScene.Find<CurtainManager>();
 		Assert.True(Play.RunUntil(() => curtain.transform.localPosition == curtain.closedPosition, 1f));
-		Assert.Equal("Show not complete: score 0, rank None", GameScene.GameOverText());
+		GameScene.Wait(10f);
+		ShootLineController[] shown = Array.FindAll(All<ShootLineController>(), l => l.GetComponent<LineRenderer>().enabled);
+		Assert.Equal(path.Length - 1, shown.Length);
+		for (int i = 1; i < path.Length; i++) {
+			Assert.Contains(shown, l => l.StartPoint == At(path[i - 1]) && l.EndPoint == At(path[i]));
+		}
+		Assert.Equal(1, Play.Stats.PuzzleMistakes);
+		Assert.Equal(act, Play.Puzzle.CurrentPuzzleNumber);
+		Assert.StartsWith("Show not complete: score " + score + ",", GameScene.GameOverText());
+		Assert.Equal(0, GameScene.Find<ShowDataManager>().GetShowData(3, 5).Score);
 	}
 
 	// Job 13: Bobo punches the animals on his path, collects the stars and, over the show, all of CHARLIE; the dragged bomb blows an animal away, flying into it is a mistake.
@@ -232,7 +250,7 @@ public class PlayJobTests {
 		Assert.True(Play.Stats.HasAllLetters());
 	}
 
-	// Job 14: a tutorial show starts with its tutorial puzzle and the hand moving along it, scores nothing, then the acts follow.
+	// Job 14: a tutorial show starts with its tutorial puzzle and the hand moving along it, scores nothing (nor do its stars, nor its letter for the show's CHARLIE), then the acts follow.
 	[Fact]
 	public void TutorialComesFirstWithTheHandThenTheActs () {
 		Play.Start(1, 1);
@@ -248,6 +266,20 @@ public class PlayJobTests {
 		Act(1);
 		Assert.False(StaticGameInfo.IsTutorial);
 		Assert.Equal(0, Play.Stats.GetTotalScore());
+
+		Play.Start(1, 7);
+		Play.Solve();
+		Act(1);
+		Assert.Equal(0, Play.Stats.GetTotalScore());
+		for (int act = 1; act <= 8; act++) {
+			Act(act);
+			foreach (CharlieLetterController l in All<CharlieLetterController>()) {
+				if (l.GetComponent<TextMesh>().text == "c") l.gameObject.SetActiveRecursively(false);
+			}
+			Play.Solve();
+		}
+		Assert.True(Play.RunUntil(Play.ShowOver, 15f));
+		Assert.False(GameScene.Find<ShowDataManager>().GetShowData(1, 7).HasAllCharlieLetters);
 	}
 
 	// Job 15: the dead-end sign shows on a dead end and takes the hit, the circle closes on the dead end or the end dot and opens again, the cake splats.

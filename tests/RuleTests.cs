@@ -205,8 +205,8 @@ public class RuleTests {
 	// par, 350 under twice par, 200 over, after 100 a dot.
 	[Theory]
 	[InlineData(1, 2, 2.6f, 400)]
-	[InlineData(2, 6, 2.6f, 700)]
-	[InlineData(2, 6, 5f, 550)]
+	[InlineData(3, 7, 2.6f, 700)]
+	[InlineData(3, 7, 5f, 550)]
 	public void FinalCannonRatesParTime (int season, int show, float seconds, int score) {
 		Play.Start(season, show);
 		Board("0,2,4,6", "");
