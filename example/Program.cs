@@ -22,8 +22,9 @@ public static class Program {
 			if (now[i] != signs[i] && now[i] != null) Console.WriteLine(now[i]);
 		}
 		signs = now;
-		if (GameScene.GameOverText() != string.Empty) {
-			Console.WriteLine(GameScene.GameOverText());
+		string gameOver = GameScene.GameOverText();
+		if (gameOver != string.Empty) {
+			Console.WriteLine(gameOver);
 			Environment.Exit(0);
 		}
 	}
