@@ -51,7 +51,7 @@ public class AnimalController : MonoBehaviour
 		else
 		{
 			headeSpriteTransform.localRotation = Quaternion.Euler(0f, 0f, rotationAngle * 0.5f);
-			AnimateRotation.Do(headSprite.gameObject, EZAnimation.ANIM_MODE.To, new Vector3(0f,0f, -rotationAngle), EZAnimation.linear, blinkDelay, 0f, null, null);
+			AnimateRotation.Do(headSprite.gameObject, EZAnimation.ANIM_MODE.By, new Vector3(0f,0f, -rotationAngle), EZAnimation.linear, blinkDelay, 0f, null, null);
 		}
 		
 		moveRight = !moveRight;

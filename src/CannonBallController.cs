@@ -133,7 +133,8 @@ public class CannonBallController : MonoBehaviour {
 		if ( fromDotController.GetDotType() == DotType.Portal && toDotController.GetDotType() == DotType.Portal ) {				
 			soundManager.PlayCharlieFly(true);
 			
-				if ( StaticGameInfo.challengeType != ShowDataChallengeType.Bobo ) {
+				if ( StaticGameInfo.challengeType != ShowDataChallengeType.Bobo && 
+					!( StaticGameInfo.curTutorialData != null && StaticGameInfo.curTutorialData.IsBobo )) {
 					clownSprite.PlayAnim("round");
 				} else {
 					clownSprite.PlayAnim("boboround");
@@ -144,7 +145,8 @@ public class CannonBallController : MonoBehaviour {
 			// Starts one unit along the path and stops one unit short, so dots 10 apart give a
 			// flight of 8.
 			Vector3 dif = (toPosition - fromPosition).normalized;
-			thisTransform.position += dif;
+			fromPosition += dif;
+			thisTransform.position = fromPosition;
 			toPosition -= dif;
 			isBetweenPortals = false;
 		}

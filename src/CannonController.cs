@@ -307,6 +307,7 @@ public class CannonController : MonoBehaviour {
 		isDeadEnd = false;
 		recieveInstructions.Clear();
 		shootInstructions.Clear();
+		cannonTimerController = null;
 		cannonMeshTransform.localRotation = Quaternion.Euler(179.9f, 0f, 0f);
 		cannonTube.transform.localRotation = Quaternion.Euler(0f, 0f, 270f);
 	}
@@ -507,6 +508,7 @@ public class CannonController : MonoBehaviour {
 		if (cannonTimerController != null) {
 			cannonScore = cannonTimerController.GetScore();	
 			cannonTimerController.StopTimer();
+			cannonTimerController = null;
 		}
 		cannonState = CannonState.Ready;
 		ShootInstruction shootInstruction = shootInstructions[0] as ShootInstruction;

@@ -27,9 +27,9 @@ public class DebugPuzzleGridManager : MonoBehaviour {
 		}
 		
 		for (int i = 0; i < lineColumn; i++) {
-			// Width 26 over 8 columns puts lines at -13 + 3.25i - 1.625, so the first is at
-			// -14.625.
-			float lineX = gridRect.xMin + (gridRect.xMax - gridRect.xMin)/lineColumn * ((float)i) - ((gridRect.xMax - gridRect.xMin)/(float)lineColumn)*0.5f;
+			// Width 26 over 8 columns puts lines at -13 + 3.25i + 1.625, so the first is at
+			// -11.375.
+			float lineX = gridRect.xMin + (gridRect.xMax - gridRect.xMin)/lineColumn * ((float)i) + ((gridRect.xMax - gridRect.xMin)/(float)lineColumn)*0.5f;
 			LineRenderer horiLine = Instantiate(lineRendererPrefab) as LineRenderer;
 			horiLine.SetVertexCount(2);
 			horiLine.SetPosition(0, new Vector3(lineX, gridRect.yMin, gridRect.yMin));

@@ -96,6 +96,10 @@ public class GameObjectPoolController : MonoBehaviour {
 	}
 	
 	public void ActivateBlastEmitter(Transform blastTransform) {
+        if (!Generic.IsNewDevice())
+        {
+            return;
+        }
 		// The blast starts 2 units along the blast transform's up axis.
 		blastParticleEmitter.transform.position = blastTransform.position + blastTransform.up * 2;
 		blastParticleEmitter.transform.rotation = blastTransform.rotation;

@@ -228,6 +228,12 @@ public class LineManager : MonoBehaviour {
         }
         this.curDotController.Connecting();
         this.curShootLineController = this.GetShootLineController();
+        if (this.curShootLineController == null)
+        {
+            this.curDotController = null;
+            this.lineManagerState = LineManagerState.AwaitInput;
+            return;
+        }
         // The segment starts at zero length on the dot, one unit forward in z.
         this.curShootLineController.SetStartPoint(dot.transform.position + Vector3.forward);
         this.curShootLineController.SetEndPoint(dot.transform.position + Vector3.forward);

@@ -19,9 +19,7 @@ public class ObstacleController : MonoBehaviour {
     /// <summary>
     /// These are layer indices for gameObject.layer, not bit masks.
     /// </summary>
-    private LayerMask pointElementLayer = LayerMask.NameToLayer("PointElement"),
-        obstacelLayer = LayerMask.NameToLayer("Obstacle"),
-        ignoreLayer = LayerMask.NameToLayer("Ignore Raycast");
+    private LayerMask pointElementLayer, obstacelLayer, ignoreLayer;
 
     private Vector3 colliderSize;
     private int animalNumber = 0;
@@ -33,6 +31,9 @@ public class ObstacleController : MonoBehaviour {
         obstaclePoolController = (ObstaclePoolController)FindObjectOfType(typeof(ObstaclePoolController));
         gameObjectPoolController = (GameObjectPoolController)FindObjectOfType(typeof(GameObjectPoolController));
         ezAnimator = EZAnimator.instance;
+        pointElementLayer = LayerMask.NameToLayer("PointElement");
+        obstacelLayer = LayerMask.NameToLayer("Obstacle");
+        ignoreLayer = LayerMask.NameToLayer("Ignore Raycast");
         // The collider size is captured once so that repeated Init calls do not compound the 1.2
         // scale.
         colliderSize = this.GetComponent<BoxCollider>().size;

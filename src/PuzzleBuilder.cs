@@ -148,7 +148,7 @@ public class PuzzleBuilder : MonoBehaviour
 	{
 		foreach (DotController d in dotControllers)
 		{
-			if (dotID == d.dotID)
+			if (dotID == (d.GetDotType() == DotType.Portal ? d.dotID + 100 : d.dotID))
 			{
 				return d;
 			}

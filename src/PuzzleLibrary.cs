@@ -92,7 +92,7 @@ public class PuzzleLibrary : MonoBehaviour
 		int numSolutionsPerDifficulty = solutionStringArray.Length / numDifficultyLevels;
 		
 		int indexPointPosition = (difficulty - 1) * numSolutionsPerDifficulty;
-		int maxIndexPointPosition = actData.Difficulty == 3 ? solutionStringArray.Length : difficulty * numSolutionsPerDifficulty;
+		int maxIndexPointPosition = difficulty == 3 ? solutionStringArray.Length : difficulty * numSolutionsPerDifficulty;
 		
 		int index = UnityEngine.Random.Range(indexPointPosition, maxIndexPointPosition);
 		

@@ -320,7 +320,7 @@ public class PuzzleManager : MonoBehaviour
 
 			if (d.gameObject == dotGameObject1)
 			{
-				if (((i-1) > 0) && ((dotConnectionOrder[i - 1] as DotController).gameObject == dotGameObject2))
+				if (((i-1) >= 0) && ((dotConnectionOrder[i - 1] as DotController).gameObject == dotGameObject2))
 				{
 					isConnected = true;
 				}

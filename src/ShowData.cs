@@ -66,7 +66,7 @@ public class ShowData {
 		// Only "true", in any letter case, counts as true.
 		hasPortalCannon = showDataArray[6].ToLower() == "true" ? true : false;
 		hasBomb = showDataArray[7].ToLower() == "true" ? true : false;
-		cannonTime = float.Parse(showDataArray[8]);
+		cannonTime = float.Parse(showDataArray[8], System.Globalization.CultureInfo.InvariantCulture);
 		challengeType = ParseChallengeType(showDataArray[9]);
 		tutorialName = showDataArray[10];
 		pointForGold = int.Parse(showDataArray[11]);

@@ -115,6 +115,19 @@ public class PlayJobTests {
 			Play.Solve();
 			Assert.Equal(100 * (n - 2) + (act == 2 ? 350 : act == 3 ? 200 : 100), Play.Stats.GetTotalScore() - score);
 		}
+		// Between plain dots the performer flies from one unit past the dot it leaves to one unit short of the next.
+		Act(5);
+		RuleTests.Board(RuleTests.Ids("0,2,38,40"), new short[0]);
+		Dot(0).GetCannonController.InvokeStartCannon();
+		GameScene.Draw(0, 2);
+		Assert.True(Play.RunUntil(() => Dot(1).GetCannonController.cannonState == CannonState.WithBall, 5f));
+		track = Track(GameScene.Find<CannonBallController>().transform, () => {
+			GameScene.Draw(2, 38);
+			Assert.True(Play.RunUntil(() => Dot(2).GetCannonController.cannonState == CannonState.WithBall, 5f));
+		});
+		float nearest = float.MaxValue;
+		foreach (Vector3 p in track) nearest = Math.Min(nearest, Vector3.Distance(p, At(2) + new Vector3(0f, 0.6f, -0.8f)));
+		Assert.Equal(1f, nearest, 3);
 	}
 
 	// Job 10: a cannon left holding the performer blows up when its fuse runs out, a mistake; the sooner a cannon fires, the higher its shot is rated.
@@ -140,6 +153,19 @@ public class PlayJobTests {
 		GameScene.Draw(path[2], path[3]);
 		Assert.InRange(third.cannonScore, 95, 100);
 		Assert.Equal(1, Play.Stats.PuzzleMistakes);
+		// A double dot's second shot, queued before the performer is back, burns no fuse, whatever the cannon before it waited.
+		GameScene.Draw(path[3..]);
+		Act(2);
+		RuleTests.Board(RuleTests.Ids("0,2,20,22,2,4"), new short[0]);
+		Dot(0).GetCannonController.InvokeStartCannon();
+		GameScene.Draw(0, 2);
+		Assert.True(Play.RunUntil(() => Dot(1).GetCannonController.cannonState == CannonState.WithBall, 5f));
+		GameScene.Draw(2, 20);
+		Assert.True(Play.RunUntil(() => Dot(2).GetCannonController.cannonState == CannonState.WithBall, 5f));
+		GameScene.Wait(2f);
+		GameScene.Draw(20, 22, 2, 4);
+		Assert.True(Play.RunUntil(() => Dot(5).GetCannonController.cannonState == CannonState.WithBall, 5f));
+		Assert.Equal(100, Dot(1).GetCannonController.cannonScore);
 	}
 
 	// Job 11: EndPuzzle ends the show at any moment of the performer's first shot; a mistake brings the same puzzle back, each solved act brings the next, the last ends the show with the score saved and shown, a new best told as such; a OneLife show ends unsaved on its first mistake.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -263,6 +264,18 @@ public class RuleTests {
 		Assert.Equal(hasPortal, s.HasPortalCannon);
 		Assert.Equal(hasBomb, s.HasBomb);
 		Assert.Equal("6 2 5 3 2 5 tutorialhand 2550 1,2|3,4", string.Join(" ", s.NumActs, s.Difficulty, s.NumDots, s.NumObstacles, s.NumDoubleCannons, s.CannonTime, s.TutorialName, s.PointForGold, string.Join("|", s.RingPuzzles)));
+	}
+
+	// ShowData: the cannon time reads with a decimal point whatever the device's number format.
+	[Fact]
+	public void CannonTimeReadsTheSameEverywhere () {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Assert.Equal(4.5f, new ShowData(9, 0, "Show 1\t6\t2\t5\t3\t2\tfalse\tfalse\t4.5\t\t\t2550\t1\t1\t").CannonTime);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	// ShowData: a saved score up to 70000 loads as it is, one above loads as 0.
