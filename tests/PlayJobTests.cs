@@ -117,7 +117,7 @@ public class PlayJobTests {
 		}
 		// Between plain dots the performer flies from one unit past the dot it leaves to one unit short of the next.
 		Act(5);
-		RuleTests.Board(RuleTests.Ids("0,2,38,40"), new short[0]);
+		RuleTests.Board("0,2,38,40", "");
 		Dot(0).GetCannonController.InvokeStartCannon();
 		GameScene.Draw(0, 2);
 		Assert.True(Play.RunUntil(() => Dot(1).GetCannonController.cannonState == CannonState.WithBall, 5f));
@@ -156,7 +156,7 @@ public class PlayJobTests {
 		// A double dot's second shot, queued before the performer is back, burns no fuse, whatever the cannon before it waited.
 		GameScene.Draw(path[3..]);
 		Act(2);
-		RuleTests.Board(RuleTests.Ids("0,2,20,22,2,4"), new short[0]);
+		RuleTests.Board("0,2,20,22,2,4", "");
 		Dot(0).GetCannonController.InvokeStartCannon();
 		GameScene.Draw(0, 2);
 		Assert.True(Play.RunUntil(() => Dot(1).GetCannonController.cannonState == CannonState.WithBall, 5f));

@@ -23,7 +23,7 @@ public class RuleTests {
 		Play.Stats.ResetPuzzleTimer();
 	}
 
-	static void Board (string dots, string obstacles) {
+	internal static void Board (string dots, string obstacles) {
 		Board(Ids(dots), Ids(obstacles));
 	}
 
