@@ -6,16 +6,16 @@ public class CakeSplatController : MonoBehaviour
 	
 	/// <summary>
 	/// Each splat cancels its pending animation, shows, rotates randomly within ±90° and slides 3
-	/// units along its rotated up direction in 0.3 s. The argument is the animation name to play.
+	/// units along its rotated up direction in 0.3 s.
 	/// </summary>
-	public void DoSplat(string splatAnimNumber)
+	public void DoSplat(string splatAnimName)
 	{
 		foreach(PackedSprite ps in splatSprites)
 		{
 			EZAnimator.instance.Cancel(ps.gameObject);
 			
 			ps.Hide(false);
-			ps.PlayAnim(splatAnimNumber);
+			ps.PlayAnim(splatAnimName);
 			
 			float randomZangle = Random.Range(-90f, 90f);			
 			Transform psTransform = ps.transform;

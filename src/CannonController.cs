@@ -595,7 +595,7 @@ public class CannonController : MonoBehaviour {
 		AnimateRotation.Do(cannonTube, EZAnimation.ANIM_MODE.To, new Vector3(0f, 0f, 270f), new EZAnimation.Interpolator( EZAnimation.linear ), 0.3f, 0);
 	}
 
-	private void PopDown(EZAnimation azAnimation) {
+	private void PopDown(EZAnimation ezAnimation) {
 		AnimateRotation.Do(cannonMeshes.gameObject, EZAnimation.ANIM_MODE.By, 
 			Vector3.zero, new Vector3(179.9f, 0f, 0f), 
 			new EZAnimation.Interpolator(EZAnimation.spring), 0.65f, 0);

@@ -30,11 +30,11 @@ public class DebugPuzzleGridManager : MonoBehaviour {
 			// Width 26 over 8 columns puts lines at -13 + 3.25i + 1.625, so the first is at
 			// -11.375.
 			float lineX = gridRect.xMin + (gridRect.xMax - gridRect.xMin)/lineColumn * ((float)i) + ((gridRect.xMax - gridRect.xMin)/(float)lineColumn)*0.5f;
-			LineRenderer horiLine = Instantiate(lineRendererPrefab) as LineRenderer;
-			horiLine.SetVertexCount(2);
-			horiLine.SetPosition(0, new Vector3(lineX, gridRect.yMin, gridRect.yMin));
-			horiLine.SetPosition(1, new Vector3(lineX, gridRect.yMin - gridRect.height, gridRect.yMin - gridRect.height));
-			horiLine.transform.parent = transform;
+			LineRenderer vertLine = Instantiate(lineRendererPrefab) as LineRenderer;
+			vertLine.SetVertexCount(2);
+			vertLine.SetPosition(0, new Vector3(lineX, gridRect.yMin, gridRect.yMin));
+			vertLine.SetPosition(1, new Vector3(lineX, gridRect.yMin - gridRect.height, gridRect.yMin - gridRect.height));
+			vertLine.transform.parent = transform;
 		}
 	}
 }

@@ -64,16 +64,16 @@ public class DotPoolController : MonoBehaviour {
 
 	private ArrayList CreateDotArray(int numOfDots, DotType dotType)
 	{
-		ArrayList tempStandardDots = new ArrayList();
+		ArrayList dots = new ArrayList();
 		for(int i = 0; i < numOfDots; i++)
 		{
-			GameObject newStandardDotGO = Instantiate(dotPrefab, poolPosition, Quaternion.identity) as GameObject;
-			newStandardDotGO.transform.parent = this.transform;
-			DotController newDotController = newStandardDotGO.GetComponent<DotController>();
+			GameObject newDotGO = Instantiate(dotPrefab, poolPosition, Quaternion.identity) as GameObject;
+			newDotGO.transform.parent = this.transform;
+			DotController newDotController = newDotGO.GetComponent<DotController>();
             newDotController.Init(dotType);
-			tempStandardDots.Add(newDotController);
+			dots.Add(newDotController);
 		}
-        return tempStandardDots;
+        return dots;
 	}
 
     /// <summary>

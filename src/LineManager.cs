@@ -121,17 +121,17 @@ public class LineManager : MonoBehaviour {
 		this.shootLineControllerPool = new ShootLineController[numShootLines];
 		
 		for (int i = 0; i < numShootLines; i ++) {
-			GameObject linePrefab = Instantiate(ShootLinePrefab) as GameObject;
-			linePrefab.transform.parent = this.transform;
-			linePrefab.transform.localPosition = Vector3.zero;
-			this.shootLineControllerPool[i] = linePrefab.GetComponent<ShootLineController>();
+			GameObject lineGO = Instantiate(ShootLinePrefab) as GameObject;
+			lineGO.transform.parent = this.transform;
+			lineGO.transform.localPosition = Vector3.zero;
+			this.shootLineControllerPool[i] = lineGO.GetComponent<ShootLineController>();
 		}
 		this.curShootLineNum = 0;
 
-        GameObject failLinePrefab = Instantiate(ShootLinePrefab) as GameObject;
-        failLinePrefab.transform.parent = this.transform;
-        failLinePrefab.transform.localPosition = Vector3.zero;
-        failShootLineController = failLinePrefab.GetComponent<ShootLineController>();
+        GameObject failLineGO = Instantiate(ShootLinePrefab) as GameObject;
+        failLineGO.transform.parent = this.transform;
+        failLineGO.transform.localPosition = Vector3.zero;
+        failShootLineController = failLineGO.GetComponent<ShootLineController>();
 	}
 	
 	void Update () {

@@ -33,18 +33,18 @@ public class PuzzleBuilder : MonoBehaviour
 	/// Comma-separated dot IDs with no obstacles. short.Parse throws on an empty or non-numeric
 	/// entry.
 	/// </summary>
-	public void CreatePuzzle(string dotsStringArray, string obstaclesString, GameObject puzzleContainer, ArrayList dotControllerArray, ArrayList obstacleControllerArray, out CannonController startCannonController, out ArrayList vacantPuzzleSpaces)
+	public void CreatePuzzle(string dotsString, string obstaclesString, GameObject puzzleContainer, ArrayList dotControllerArray, ArrayList obstacleControllerArray, out CannonController startCannonController, out ArrayList vacantPuzzleSpaces)
 	{
-		string[] solutionStringlist = dotsStringArray.Split(','); //Split string into substrings
-		short[] t = new short[solutionStringlist.Length];
-		short[] obs = new short[0];
+		string[] solutionStringlist = dotsString.Split(','); //Split string into substrings
+		short[] dotArray = new short[solutionStringlist.Length];
+		short[] obstacleArray = new short[0];
 
 		for (int i = 0; i < solutionStringlist.Length; i++)
 		{
-			t[i] = short.Parse(solutionStringlist[i]);
+			dotArray[i] = short.Parse(solutionStringlist[i]);
 		}
 		
-		CreatePuzzle(t, obs, puzzleContainer, dotControllerArray, obstacleControllerArray, out startCannonController, out vacantPuzzleSpaces);
+		CreatePuzzle(dotArray, obstacleArray, puzzleContainer, dotControllerArray, obstacleControllerArray, out startCannonController, out vacantPuzzleSpaces);
 	}
 	
 	/// <summary>

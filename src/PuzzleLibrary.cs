@@ -245,9 +245,9 @@ public class PuzzleLibrary : MonoBehaviour
 			templateData.isUsed = false;
 		}
 		
-		PuzzleTemplateData t = validTemplates[UnityEngine.Random.Range(0, validTemplates.Count)] as PuzzleTemplateData;
-		t.isUsed = true;
-		return t.GetSolutionStringArray(actData);
+		PuzzleTemplateData randomTemplateData = validTemplates[UnityEngine.Random.Range(0, validTemplates.Count)] as PuzzleTemplateData;
+		randomTemplateData.isUsed = true;
+		return randomTemplateData.GetSolutionStringArray(actData);
 	}
 	
 	/// <summary>
