@@ -219,7 +219,6 @@ public class CannonBallController : MonoBehaviour {
 
 	void Awake () { 
 		clownSprite.Hide(true);
-		clownSprite.Hide(true);
 			
 		smokeEmitter = GetComponentInChildren<ParticleEmitter>();
 		

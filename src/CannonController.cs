@@ -555,7 +555,7 @@ public class CannonController : MonoBehaviour {
 			gameObjectPoolController.ActivateBlastEmitter( cannonTube.transform );
 		}
 		
-		tubeTransform.transform.localScale = tubeScale;
+		tubeTransform.localScale = tubeScale;
 		if (Generic.IsNewDevice()) {
 			ezAnimator.Cancel(cannonTube);
 			AnimateScale.Do(cannonTube, EZAnimation.ANIM_MODE.By, 

@@ -18,7 +18,7 @@ public class DebugPuzzleGridManager : MonoBehaviour {
 		for (int i = 0; i < lineRow; i++) {
 			// Height 13 over 4 rows puts lines at 5 - 3.25i - 1.625, giving 3.375, 0.125, -3.125
 			// and -6.375.
-			float lineY = gridRect.yMin - gridRect.height/lineRow * ((float)i) - (gridRect.height/(float)lineRow)*0.5f;
+			float lineY = gridRect.yMin - gridRect.height/lineRow * i - (gridRect.height/lineRow)*0.5f;
 			LineRenderer horiLine = Instantiate(lineRendererPrefab) as LineRenderer;
 			horiLine.SetVertexCount(2);
 			horiLine.SetPosition(0, new Vector3(gridRect.xMin, lineY, lineY));
@@ -29,7 +29,7 @@ public class DebugPuzzleGridManager : MonoBehaviour {
 		for (int i = 0; i < lineColumn; i++) {
 			// Width 26 over 8 columns puts lines at -13 + 3.25i + 1.625, so the first is at
 			// -11.375.
-			float lineX = gridRect.xMin + (gridRect.xMax - gridRect.xMin)/lineColumn * ((float)i) + ((gridRect.xMax - gridRect.xMin)/(float)lineColumn)*0.5f;
+			float lineX = gridRect.xMin + (gridRect.xMax - gridRect.xMin)/lineColumn * i + ((gridRect.xMax - gridRect.xMin)/lineColumn)*0.5f;
 			LineRenderer vertLine = Instantiate(lineRendererPrefab) as LineRenderer;
 			vertLine.SetVertexCount(2);
 			vertLine.SetPosition(0, new Vector3(lineX, gridRect.yMin, gridRect.yMin));

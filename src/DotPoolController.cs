@@ -95,7 +95,7 @@ public class DotPoolController : MonoBehaviour {
 		foreach(DotController dotController in dotControllerArray)
 		{
 			dotController.Reset(false);
-			dotController.transform.position = poolPosition;;
+			dotController.transform.position = poolPosition;
 		}
 	}
 }

@@ -255,8 +255,7 @@ public class LineManager : MonoBehaviour {
 			return false;
 		}
         Vector3 startPos = startDot.transform.position;
-        RaycastHit[] hits = new RaycastHit[0];
-        hits = Physics.RaycastAll(startPos, endPos - startPos, Vector3.Distance(startPos, endPos), this.dotLayer | this.obstacleLayer);
+        RaycastHit[] hits = Physics.RaycastAll(startPos, endPos - startPos, Vector3.Distance(startPos, endPos), this.dotLayer | this.obstacleLayer);
         foreach (RaycastHit hit in hits)
         {
             if (hit.collider.gameObject != startDot && goalDot != hit.collider.gameObject)

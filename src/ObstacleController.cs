@@ -66,7 +66,7 @@ public class ObstacleController : MonoBehaviour {
         ezAnimator.Cancel(animalGameObject);
         animalGameObject.transform.localPosition = Vector3.zero;
         animalGameObject.transform.localRotation = Quaternion.identity;
-        this.gameObject.layer = (int) curLayer;
+        this.gameObject.layer = curLayer;
 	}
 	
 	/**

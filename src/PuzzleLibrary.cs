@@ -19,7 +19,7 @@ public class PuzzleLibrary : MonoBehaviour
 	{
 		StringReader reader = null;
 		string filePath = "solutions";
-		switch (Mathf.Clamp((int)showData.NumDots, 4, 6))
+		switch (Mathf.Clamp(showData.NumDots, 4, 6))
 		{
 			case 4:
 				filePath += "4";
@@ -87,12 +87,12 @@ public class PuzzleLibrary : MonoBehaviour
 	{		
 		string[] solutionStringArray = GetSolutionStringArray(actData);
 		
-		short difficulty = (short)Mathf.Clamp((int)actData.Difficulty, 1, numDifficultyLevels);
+		short difficulty = (short)Mathf.Clamp(actData.Difficulty, 1, numDifficultyLevels);
 	
 		int numSolutionsPerDifficulty = solutionStringArray.Length / numDifficultyLevels;
 		
 		int indexPointPosition = (difficulty - 1) * numSolutionsPerDifficulty;
-		int maxIndexPointPosition = difficulty == 3 ? solutionStringArray.Length : difficulty * numSolutionsPerDifficulty;
+		int maxIndexPointPosition = difficulty == numDifficultyLevels ? solutionStringArray.Length : difficulty * numSolutionsPerDifficulty;
 		
 		int index = UnityEngine.Random.Range(indexPointPosition, maxIndexPointPosition);
 		
@@ -101,9 +101,9 @@ public class PuzzleLibrary : MonoBehaviour
 		// Fields are space-separated. Field 0 is not read, and fields 1 to 3 are dots, obstacles
 		// and hitable obstacles, each comma-separated.
 		string[] solutionStringlist = solutionString.Split(' '); //Split string into substrings
-		string[] dots = (solutionStringlist[1]).Split(','); 
-		string[] obstacles = (solutionStringlist[2]).Split(','); 
-		string[] hitableObstacles = (solutionStringlist[3]).Split(','); 
+		string[] dots = solutionStringlist[1].Split(','); 
+		string[] obstacles = solutionStringlist[2].Split(','); 
+		string[] hitableObstacles = solutionStringlist[3].Split(','); 
 		
 		dotArray = new short[dots.Length];
 		obstacleArray = new short[obstacles.Length];
@@ -152,7 +152,7 @@ public class PuzzleLibrary : MonoBehaviour
 
 			while (obstacleList.Count > actData.NumObstacles)
 			{
-				obstacleList.RemoveAt((int)(UnityEngine.Random.Range(0, obstacleList.Count)));
+				obstacleList.RemoveAt(UnityEngine.Random.Range(0, obstacleList.Count));
 			}
 			obstacleArray = (short[])obstacleList.ToArray(typeof(short));
 		}
@@ -172,7 +172,7 @@ public class PuzzleLibrary : MonoBehaviour
 	
 				while (hitableObstacleList.Count > actData.NumHitableObstacles)
 				{
-					hitableObstacleList.RemoveAt((int)(UnityEngine.Random.Range(0, hitableObstacleList.Count)));
+					hitableObstacleList.RemoveAt(UnityEngine.Random.Range(0, hitableObstacleList.Count));
 				}
 				hitableObstacleArray = (short[])hitableObstacleList.ToArray(typeof(short));
 			}

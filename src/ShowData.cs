@@ -283,7 +283,7 @@ public class ShowData {
 				
 				// A stored score above 70000 loads as zero.
 				if (score > 70000) {
-					score = 000;
+					score = 0;
 				}
 			}
 		}
