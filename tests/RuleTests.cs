@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules, branches and error paths the jobs rest on.
+// The rules, branches and error paths the game rests on.
 public class RuleTests {
 	internal static short[] Ids (string ids) {
 		return Array.ConvertAll(ids.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), short.Parse);

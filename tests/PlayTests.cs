@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// One short test a job (GAPS §6, jobs 9 to 15), played through the scene as the example lays it out.
-public class PlayJobTests {
+// One short test for each thing the game does in play, played through the scene as the example lays it out.
+public class PlayTests {
 	static LineManager Lines {
 		get { return GameScene.Find<LineManager>(); }
 	}
@@ -87,7 +87,7 @@ public class PlayJobTests {
 		Assert.Equal(At(spot).y + 2.5f, circle.transform.position.y, 3);
 	}
 
-	// Job 9: the cannons fire the performer to each dot in turn; the final cannon rates the act by par time, the cupcake takes the hit, the points pop up.
+	// The cannons fire the performer to each dot in turn; the final cannon rates the act by par time, the cupcake takes the hit, the points pop up.
 	[Fact]
 	public void CannonsFireThePerformerAlongThePathAndRateTheAct () {
 		Play.Start(1, 2);
@@ -130,7 +130,7 @@ public class PlayJobTests {
 		Assert.Equal(1f, nearest, 3);
 	}
 
-	// Job 10: a cannon left holding the performer blows up when its fuse runs out, a mistake; the sooner a cannon fires, the higher its shot is rated.
+	// A cannon left holding the performer blows up when its fuse runs out, a mistake; the sooner a cannon fires, the higher its shot is rated.
 	[Fact]
 	public void FuseBlowsUpAWaitingCannonAndRatesTheShots () {
 		Play.Start(2, 1);
@@ -168,7 +168,7 @@ public class PlayJobTests {
 		Assert.Equal(100, Dot(1).GetCannonController.cannonScore);
 	}
 
-	// Job 11: EndPuzzle ends the show at any moment of the performer's first shot; a mistake brings the same puzzle back, each solved act brings the next, the last ends the show with the score saved and shown, a new best told as such; a OneLife show ends unsaved on its first mistake.
+	// EndPuzzle ends the show at any moment of the performer's first shot; a mistake brings the same puzzle back, each solved act brings the next, the last ends the show with the score saved and shown, a new best told as such; a OneLife show ends unsaved on its first mistake.
 	[Fact]
 	public void ShowRunsActByActToTheGameOverScreen () {
 		int[] first;
@@ -216,7 +216,7 @@ public class PlayJobTests {
 		Assert.Equal(0, GameScene.Find<ShowDataManager>().GetShowData(2, 3).Score);
 	}
 
-	// Job 12: the solution button ends the show, even with a retry pending: the solution's lines are drawn on a board cleared of the player's (however many), the curtain closes and the game-over screen shows; no fuse, mistake, retry or act follows.
+	// The solution button ends the show, even with a retry pending: the solution's lines are drawn on a board cleared of the player's (however many), the curtain closes and the game-over screen shows; no fuse, mistake, retry or act follows.
 	[Fact]
 	public void ShowSolutionDrawsTheLinesAndEndsTheShow () {
 		Play.Start(3, 5);
@@ -242,7 +242,7 @@ public class PlayJobTests {
 		Assert.Equal(0, GameScene.Find<ShowDataManager>().GetShowData(3, 5).Score);
 	}
 
-	// Job 13: Bobo punches the animals on his path, collects the stars and, over the show, all of CHARLIE; the dragged bomb blows an animal away, flying into it is a mistake.
+	// Bobo punches the animals on his path, collects the stars and, over the show, all of CHARLIE; the dragged bomb blows an animal away, flying into it is a mistake.
 	[Fact]
 	public void BoboPunchesAnimalsCollectsStarsAndLettersAndMeetsTheBomb () {
 		Play.Start(3, 7);
@@ -276,7 +276,7 @@ public class PlayJobTests {
 		Assert.True(Play.Stats.HasAllLetters());
 	}
 
-	// Job 14: a tutorial show starts with its tutorial puzzle and the hand moving along it, scores nothing (nor do its stars, nor its letter for the show's CHARLIE), then the acts follow.
+	// A tutorial show starts with its tutorial puzzle and the hand moving along it, scores nothing (nor do its stars, nor its letter for the show's CHARLIE), then the acts follow.
 	[Fact]
 	public void TutorialComesFirstWithTheHandThenTheActs () {
 		Play.Start(1, 1);
@@ -308,7 +308,7 @@ public class PlayJobTests {
 		Assert.False(GameScene.Find<ShowDataManager>().GetShowData(1, 7).HasAllCharlieLetters);
 	}
 
-	// Job 15: the dead-end sign shows on a dead end and takes the hit, the circle closes on the dead end or the end dot and opens again, the cake splats.
+	// The dead-end sign shows on a dead end and takes the hit, the circle closes on the dead end or the end dot and opens again, the cake splats.
 	[Fact]
 	public void DeadEndSignCircleTransitionAndCakeSplat () {
 		Play.Start(3, 1);
@@ -346,7 +346,7 @@ public class PlayJobTests {
 		Assert.True(Play.RunUntil(() => circle.circlePlane.transform.localScale.x == 1f && circle.transform.position == parked, 2f));
 	}
 
-	// Job 15: the animals swing their heads and blink, the debug grid is drawn, and tapping the red-bearded performer of season 3 show 11 puzzle 4 wins the achievement.
+	// The animals swing their heads and blink, the debug grid is drawn, and tapping the red-bearded performer of season 3 show 11 puzzle 4 wins the achievement.
 	[Fact]
 	public void AnimalsBlinkGridShowsAndTheRedBeardTapWins () {
 		Play.Start(3, 11);

@@ -5,8 +5,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One short test a job (GAPS §6), through the scene as the example lays it out.
-public class JobTests {
+// One short test for each thing the game does, through the scene as the example lays it out.
+public class SceneTests {
 	// Starts the show, spreads its acts anew and builds each act in turn, as the show's start does.
 	static IEnumerable<ActData> Acts (int season, int show) {
 		Play.Start(season, show);
@@ -33,7 +33,7 @@ public class JobTests {
 		return lines.GetComponentsInChildren<ShootLineController>().Where(s => s.GetComponent<LineRenderer>().enabled);
 	}
 
-	// Job 1: seasons load with their shows and saved progress; ranks by the thresholds; season counts and totals.
+	// Seasons load with their shows and saved progress; ranks by the thresholds; season counts and totals.
 	[Fact]
 	public void SeasonsLoadWithTheirProgressQueries () {
 		PlayerPrefs.DeleteAll();
@@ -55,7 +55,7 @@ public class JobTests {
 		Assert.Equal(ranks, new float[] { 2200, 2199, 1600, 1599, 800, 799 }.Select(show.GetRank));
 	}
 
-	// Job 2: a show's result is saved and read back on the next load; a better second result is a high score; over 70000 reads 0.
+	// A show's result is saved and read back on the next load; a better second result is a high score; over 70000 reads 0.
 	[Fact]
 	public void AShowsResultIsSavedAndReadBack () {
 		Play.Start(1, 2);
@@ -75,7 +75,7 @@ public class JobTests {
 		Assert.Equal(0, Load(1, 2).Score);
 	}
 
-	// Job 3: season totals reported to OpenFeint, Reset wipes the saves, every show completed on demand, OpenFeint off by "op_enabled".
+	// Season totals reported to OpenFeint, Reset wipes the saves, every show completed on demand, OpenFeint off by "op_enabled".
 	[Fact]
 	public void GameDataIsResetCompletedAndReported () {
 		Play.Start(1, 2);
@@ -102,7 +102,7 @@ public class JobTests {
 		Assert.False(OpenFeintController.isStarted);
 	}
 
-	// Job 4: a show is spread over its acts by its row (season 3 show 11: 8 acts, 6 dots, 4 obstacles, 2 doubles, portals).
+	// A show is spread over its acts by its row (season 3 show 11: 8 acts, 6 dots, 4 obstacles, 2 doubles, portals).
 	[Fact]
 	public void AShowIsSpreadOverItsActs () {
 		Play.Start(3, 11);
@@ -121,7 +121,7 @@ public class JobTests {
 		Assert.Equal("acehilr", string.Concat(acts.SelectMany(a => a.CharlieLetters).OrderBy(c => c)));
 	}
 
-	// Job 5: an act's puzzle is a library solution of the act's tag and difficulty band, flipped, obstacles trimmed (Bobo: hitables kept as animals), and it plays.
+	// An act's puzzle is a library solution of the act's tag and difficulty band, flipped, obstacles trimmed (Bobo: hitables kept as animals), and it plays.
 	[Fact]
 	public void AnActsPuzzleComesFromTheLibrary () {
 		foreach (int[] s in new int[][] { new int[] { 3, 7 }, new int[] { 2, 4 }, new int[] { 3, 11 } }) {
@@ -153,7 +153,7 @@ public class JobTests {
 		}
 	}
 
-	// Job 6: the board is built from the pools (a double's id twice, portals), obstacles, the rest vacant; a ring act from its string; a tutorial show's puzzle first.
+	// The board is built from the pools (a double's id twice, portals), obstacles, the rest vacant; a ring act from its string; a tutorial show's puzzle first.
 	[Fact]
 	public void TheBoardIsBuilt () {
 		Acts(2, 4).First(a => a.HasPortalCannon && a.NumDoubleCannons > 0);
@@ -183,7 +183,7 @@ public class JobTests {
 		Assert.Equal(tutorial.Split('\t')[0], string.Join(",", Play.Solution()));
 	}
 
-	// Job 7: a press on a dot that isn't active draws nothing; a valid join connects; an already joined target shows the stop sign and the fail line and drops the segment; releasing drops the open segment; crossings make rings in a ring show.
+	// A press on a dot that isn't active draws nothing; a valid join connects; an already joined target shows the stop sign and the fail line and drops the segment; releasing drops the open segment; crossings make rings in a ring show.
 	[Fact]
 	public void DrawingLines () {
 		Acts(1, 3).First(a => a.NumDoubleCannons > 0);
@@ -217,7 +217,7 @@ public class JobTests {
 		Assert.True(Vector3.Distance(new Vector3(1.0833f, 1.75f, 1.75f), rings[0].transform.position) < 0.01f);
 	}
 
-	// Job 8: a double stays open after its first pass, portals link, the last dot ends the line; a dot with no way on is a dead end.
+	// A double stays open after its first pass, portals link, the last dot ends the line; a dot with no way on is a dead end.
 	[Fact]
 	public void ConnectionRules () {
 		Acts(2, 4).First(a => a.HasPortalCannon && a.NumDoubleCannons > 0);
