@@ -64,8 +64,8 @@ public class ShowData {
 		numObstacles = short.Parse(showDataArray[4]);
 		numDoubleCannons = short.Parse(showDataArray[5]);
 		// Only "true", in any letter case, counts as true.
-		hasPortalCannon = showDataArray[6].ToLower() == "true" ? true : false;
-		hasBomb = showDataArray[7].ToLower() == "true" ? true : false;
+		hasPortalCannon = showDataArray[6].ToLower() == "true";
+		hasBomb = showDataArray[7].ToLower() == "true";
 		cannonTime = float.Parse(showDataArray[8], System.Globalization.CultureInfo.InvariantCulture);
 		challengeType = ParseChallengeType(showDataArray[9]);
 		tutorialName = showDataArray[10];
@@ -277,9 +277,9 @@ public class ShowData {
 			
 			if (loadString != string.Empty) {
 				string[] loadStringArray = loadString.Split('\t');
-				isCompleted = loadStringArray[0] == "1" ? true : false;
+				isCompleted = loadStringArray[0] == "1";
 				score = int.Parse(loadStringArray[1]);
-				hasAllCharlieLetters = loadStringArray[2] == "1" ? true : false;
+				hasAllCharlieLetters = loadStringArray[2] == "1";
 				
 				// A stored score above 70000 loads as zero.
 				if (score > 70000) {
